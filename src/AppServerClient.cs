@@ -312,13 +312,11 @@ namespace AppServerBridge
         /// <summary>
         /// Rebuilds the channel from the saved connection arguments and repeats the last login.
         /// Set_Appserver has to have run before this. A login that returns 1 is raised as a
-        /// COMException carrying the server's error text.
+        /// COMException carrying the login's error text.
         /// </summary>
         void InicializaServer()
         {
             Set_Appserver(g_valueA, g_valueB);
-            // A communication error inside ProgramLogin returns 0, not 1. So the relogin counts as
-            // successful, and the retry that follows runs on that channel.
             if (ProgramLogin(g_data_in, out g_data_out, out g_Txterror) == 1)
             {
                 throw new System.Runtime.InteropServices.COMException(g_Txterror);
@@ -358,17 +356,17 @@ namespace AppServerBridge
             }
             catch (System.ServiceModel.CommunicationException ex)
             {
-                // Communication failures and timeouts are not thrown here. The method returns 0,
+                // Communication failures and timeouts are not thrown here. The method returns 1,
                 // puts the message in p_txtError and sets p_data_out to the boxed integer 0.
                 p_data_out = 0;
                 p_txtError = ex.Message;
-                return 0;
+                return 1;
             }
             catch (TimeoutException ex)
             {
                 p_data_out = 0;
                 p_txtError = ex.Message;
-                return 0;
+                return 1;
             }
             catch (Exception ex)
             {

@@ -134,7 +134,7 @@ namespace AppServerBridge.Tests
                 Assert.Equal(0, writer.EjecutarSQL(new object[] { "SELECT 1" }, out dataOut, out error));
 
                 server.Kill();
-                Assert.Equal(0, reader.ProgramLogin(new object[] { "ana", "clave" }, out dataOut, out error));
+                Assert.Equal(1, reader.ProgramLogin(new object[] { "ana", "clave" }, out dataOut, out error));
                 Assert.Equal(0, dataOut);
                 Assert.NotEmpty(error);
             }
