@@ -328,8 +328,11 @@ namespace AppServerBridge
             g_valueA = valueA;
             g_valueB = valueB;
 
-            // The old channel is overwritten without being closed or aborted. Each reconnect
-            // leaves the previous one to WCF.
+            // The old channel is aborted before it is replaced, so reconnects do not leave it open.
+            if (com != null)
+            {
+                ((System.ServiceModel.IClientChannel)com).Abort();
+            }
             com = new ServiceWrapper<IAppServerWcf>(valueA, valueB).Channel;
 
         }
@@ -596,7 +599,8 @@ namespace AppServerBridge
         }
 
         /// <summary>
-        /// A faulted channel must be aborted. Calling Close on it would throw.
+        /// A faulted channel must be aborted. Calling Close on it would throw. A Close that fails
+        /// with a communication error or timeout aborts the channel too.
         /// </summary>
         public void Dispose()
         {
@@ -607,7 +611,18 @@ namespace AppServerBridge
                 var channel = (System.ServiceModel.IClientChannel)com;
                 if (channel.State != System.ServiceModel.CommunicationState.Faulted)
                 {
-                    channel.Close();
+                    try
+                    {
+                        channel.Close();
+                    }
+                    catch (System.ServiceModel.CommunicationException)
+                    {
+                        channel.Abort();
+                    }
+                    catch (TimeoutException)
+                    {
+                        channel.Abort();
+                    }
                 }
                 else
                 {
