@@ -13,7 +13,7 @@ namespace AppServerBridge
         /// <summary>
         /// Has to be called before any other member. It creates the channel that every call uses.
         /// </summary>
-        void Set_Appserver(string valueA, string valueB);
+        void Set_Appserver(string host, string port);
        
         /// <summary>
         /// A return value of 1 means the login was rejected, and p_txtError holds the reason.
