@@ -62,7 +62,7 @@ namespace AppServerBridge
                     return DBNull.Value;
                 return temp;
             }
-            catch (TimeoutException ex)
+            catch (TimeoutException)
             {
                 InicializaServer();
                 var temp = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
@@ -128,7 +128,7 @@ namespace AppServerBridge
                 Params = "";
                 return temp;
             }
-            catch (TimeoutException ex)
+            catch (TimeoutException)
             {
                 InicializaServer();
                 var temp = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref arr, ref OwnerData);
@@ -162,8 +162,7 @@ namespace AppServerBridge
 
             try
             {
-                var temp = com.AS_DataRequest(ProviderName, arr);
-                return temp;
+                return com.AS_DataRequest(ProviderName, arr);
             }
             catch (System.ServiceModel.FaultException ex)
             {
@@ -172,8 +171,7 @@ namespace AppServerBridge
             catch (System.ServiceModel.CommunicationException)
             {
                 InicializaServer();
-                var temp = com.AS_DataRequest(ProviderName, arr);
-                return temp;
+                return com.AS_DataRequest(ProviderName, arr);
             }
             catch (TimeoutException ex)
             {
@@ -191,8 +189,7 @@ namespace AppServerBridge
         {
             try
             {
-                var temp = com.AS_GetProviderNames();
-                return temp;
+                return com.AS_GetProviderNames();
             }
             catch (System.ServiceModel.FaultException ex)
             {
@@ -201,8 +198,7 @@ namespace AppServerBridge
             catch (System.ServiceModel.CommunicationException)
             {
                 InicializaServer();
-                var temp = com.AS_GetProviderNames();
-                return temp;
+                return com.AS_GetProviderNames();
             }
             catch (TimeoutException ex)
             {
@@ -218,8 +214,7 @@ namespace AppServerBridge
         {
             try
             {
-                var temp = com.AS_GetParams(ProviderName, ref OwnerData);
-                return temp;
+                return com.AS_GetParams(ProviderName, ref OwnerData);
             }
             catch (System.ServiceModel.FaultException ex)
             {
@@ -228,8 +223,7 @@ namespace AppServerBridge
             catch (System.ServiceModel.CommunicationException)
             {
                 InicializaServer();
-                var temp = com.AS_GetParams(ProviderName, ref OwnerData);
-                return temp;
+                return com.AS_GetParams(ProviderName, ref OwnerData);
             }
             catch (TimeoutException ex)
             {
@@ -245,8 +239,7 @@ namespace AppServerBridge
         {
             try
             {
-                var temp = com.AS_RowRequest(ProviderName, Row, RequestType, ref OwnerData);
-                return temp;
+                return com.AS_RowRequest(ProviderName, Row, RequestType, ref OwnerData);
             }
             catch (System.ServiceModel.FaultException ex)
             {
@@ -255,8 +248,7 @@ namespace AppServerBridge
             catch (System.ServiceModel.CommunicationException)
             {
                 InicializaServer();
-                var temp = com.AS_RowRequest(ProviderName, Row, RequestType, ref OwnerData);
-                return temp;
+                return com.AS_RowRequest(ProviderName, Row, RequestType, ref OwnerData);
             }
             catch (TimeoutException ex)
             {
@@ -425,8 +417,7 @@ namespace AppServerBridge
         {
             try
             {
-                var temp = com.BuscarFechaServidor();
-                return temp;
+                return com.BuscarFechaServidor();
             }
             catch (System.ServiceModel.FaultException ex)
             {
@@ -508,8 +499,7 @@ namespace AppServerBridge
             {
                 object[] arr = (object[])pDataIN;
 
-                var temp =com.GenerarRMT(arr);
-                return temp;
+                return com.GenerarRMT(arr);
             }
             catch (System.ServiceModel.FaultException ex)
             {
@@ -583,7 +573,7 @@ namespace AppServerBridge
                 pDataOUT = tmp;
                 return temp;
             }
-            catch (TimeoutException ex)
+            catch (TimeoutException)
             {
                 InicializaServer();
                 object[] arr = (object[])pDataIN;
